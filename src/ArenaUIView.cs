@@ -340,6 +340,12 @@ public class ArenaUIView : BaseUI {
         }
     }
 
+    void OnDestroy() {
+        // GameManger outlives this view, so its handlers go with it.
+        GameManger.Instance.UserOnArenaRequestFight -= OnRequestFightRecive;
+        GameManger.Instance.UserOnArenaSetBattleTeam -= UserOnArenaSetBattleTeam;
+    }
+
     void OnRewardPanelOkBtnClick() {
         Player player = GameManger.Instance.ThePlayer;
         // The collect request is only sent when something is pending; otherwise the button just
@@ -704,6 +710,8 @@ public class ArenaUIView : BaseUI {
         rewardSilverPrize.text = player.arena_prize_silver.ToString();
         if (player.arena_prize_mon > 0) {
             rewardLengendMonsterNum.text = "1";
+        } else {
+            rewardLengendMonsterNum.text = "0";
         }
 
         // The button label follows the same pending-prize test used by OnRewardPanelOkBtnClick.

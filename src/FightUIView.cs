@@ -195,7 +195,7 @@ public class FightUIView : BaseUI
     {
         isValidOperation = false;
 
-        for (int i = 0; i < curResult.turns.Length; i++)
+        for (int i = 0; i < curResult.turns.Count; i++)
         {
             PlayerPets[0].DoAttack();
             yield return new WaitForSeconds(0.55f);

@@ -403,7 +403,7 @@ public class MainUIView : BaseUI
 
   private void PlayAds()
   {
-    AdManager.Instance.ShowAd(AdRwardType.AdButton);
+    AdManager.Instance.ShowAd(AdRwardType.AdButton, 0);
   }
 
   void SetBoots(int boots)

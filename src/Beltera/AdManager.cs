@@ -35,6 +35,7 @@ namespace Beltera
 			RequestRewardVideo();
 
 			RequestAdmob ();
+			StartCoroutine(WaitAndShowBox(1f));
 		}
 		
 		IEnumerator WaitAndShowBox(float waitTime)
