@@ -47,6 +47,8 @@ public class TaskCameraMovement : MonoBehaviour {
         float startPos = container.anchoredPosition.y;
         //相距无几，不用移动
         if (Mathf.Abs(startPos - toPos) <= 40) {
+            // A glide stopped by hiding the map left the slide disabled.
+            EnableSlide();
             yield break;
         }
 

@@ -15,14 +15,14 @@ static class Game {
     /// <summary>
     /// A new run: the plain singletons are made anew (a new process would), then the start boots.
     /// </summary>
-    public static string Start() {
+    public static string Start(bool reachable = true) {
         foreach (Type type in typeof(Program).Assembly.GetTypes()) {
             Type singleton = type.BaseType;
             if (singleton != null && singleton.IsGenericType && singleton.GetGenericTypeDefinition() == typeof(Singleton<>)) {
                 singleton.GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
             }
         }
-        GameServer.Unreachable = false;
+        GameServer.Unreachable = !reachable;
         Program.Boot();
         return Run("wait 6");
     }
