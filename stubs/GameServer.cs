@@ -189,6 +189,16 @@ public class GameServer {
         });
     }
 
+    public void UseShoe(Action<ServerAnswer> onAnswer) {
+        Send(onAnswer, () => {
+            if (p.shoes <= 0) {
+                return Refuse("no boots");
+            }
+            p.shoes--;
+            return Answer();
+        });
+    }
+
     public void HitAdBox(int boxId, Action<ServerAnswer> onAnswer) {
         Send(onAnswer, () => {
             p.gold += 10 * (Math.Abs(boxId) % 5 + 1);

@@ -68,7 +68,7 @@ namespace Beltera {
         /// </summary>
         public void StartFlyShoe() {
             FlyShoeTime = DateTime.Now;
-            ThePlayer.shoes--;
+            NetManager.Instance.UseShoe();
         }
 
         /// <summary>

@@ -121,6 +121,13 @@ namespace Beltera {
             server.Lure(latitude, longitude, answer => Apply(answer));
         }
 
+        /// <summary>
+        /// Uses a boot; the boot label shows the free-move countdown meanwhile, so it is not refreshed.
+        /// </summary>
+        public void UseShoe() {
+            server.UseShoe(answer => Apply(answer, false));
+        }
+
         public void HitAdBox(int boxid) {
             server.HitAdBox(boxid, answer => Apply(answer));
         }
