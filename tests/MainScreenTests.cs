@@ -65,6 +65,9 @@ public class MainScreenTests {
         Assert.False(Shown(Main + "JoyStick/Handle"));
         Assert.Equal(start, avatar.position);
         Assert.NotEqual(GameState.Walking, GameManger.Instance.State);
+        // The server knows the boot is used: its next answer keeps the count.
+        Game.Run("click " + Main + "BlureBtn", "wait 1");
+        Assert.Equal("1", Game.Text(Main + "BootBtn/Label"));
         Game.Player.shoes = 0;
         Assert.Contains("BootBtn: off", Game.Run("click " + Main + "BootBtn"));
         Assert.True(Shown("Canvas/ShopUI"));
