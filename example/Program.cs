@@ -77,10 +77,6 @@ public static class Program {
         target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
     }
 
-    static GameObject Cell(string path) {
-        return Host.Prefab<Button>(path).gameObject;
-    }
-
     static void MakePrefabs() {
         // Blank placeholders for missing art and for the screens whose scripts are not in this code.
         foreach (string pet in UtilPath.PetNames) {
@@ -174,7 +170,7 @@ public static class Program {
         Move(arena, "HelpPanel", "CloseHelpUIButton");
         Move(arena, "rewardsExplainPanel", "closeBoxHelpButton");
         Hide(arena, "rewardsExplainPanel", "HelpPanel", "RewardPanel", "FightPanel", "RankListpanel", "ArenaShopPanel");
-        GameObject cell = Cell("Prefabs/UI/ArenaCell");
+        GameObject cell = Host.Prefab<Button>("Prefabs/UI/ArenaCell").gameObject;
         foreach (string list in new[] { "MainPanel/ChoosePetPanel/BagScrollView", "RankListpanel/ArenaRankScrollController",
             "ArenaShopPanel/ShopScrollController" }) {
             arena.transform.Find(list).GetComponent<ScrollableAreaController>().CellPrefab = cell;

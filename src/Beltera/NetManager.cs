@@ -58,14 +58,20 @@ namespace Beltera {
         /// Asks for an opponent for a player fight.
         /// </summary>
         public void FightUI() {
-            server.SearchOpponent(answer => {
-                if (!Apply(answer)) {
-                    Game.UserRequestNpcRecived?.Invoke(-1);
-                    return;
-                }
-                Game.MapNpcs[answer.npc.id] = answer.npc;
-                Game.UserRequestNpcRecived?.Invoke(answer.npc.id);
-            });
+            // The event is read when the answer comes: the fight screen subscribes after this call.
+            server.SearchOpponent(answer => OnOpponent(answer, Game.UserRequestNpcRecived));
+        }
+
+        /// <summary>
+        /// Keeps the opponent among MapNpcs and tells its id, or -1 when there is none.
+        /// </summary>
+        void OnOpponent(ServerAnswer answer, System.Action<int> received) {
+            if (!Apply(answer)) {
+                received?.Invoke(-1);
+                return;
+            }
+            Game.MapNpcs[answer.npc.id] = answer.npc;
+            received?.Invoke(answer.npc.id);
         }
 
         public void FightNPC(int npcid) {
@@ -161,14 +167,7 @@ namespace Beltera {
         /// Asks for an arena opponent.
         /// </summary>
         public void ArenaFightUI() {
-            server.ArenaOpponent(answer => {
-                if (!Apply(answer)) {
-                    Game.UserOnArenaRequestFight?.Invoke(-1);
-                    return;
-                }
-                Game.MapNpcs[answer.npc.id] = answer.npc;
-                Game.UserOnArenaRequestFight?.Invoke(answer.npc.id);
-            });
+            server.ArenaOpponent(answer => OnOpponent(answer, Game.UserOnArenaRequestFight));
         }
 
         public void ArenaFlee(int npcid) {
