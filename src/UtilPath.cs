@@ -8,7 +8,7 @@ public static class UtilPath {
     /// <summary>
     /// The pet models under Prefabs/Pets.
     /// </summary>
-    public static readonly string[] PetNames = { "Motres", "Flarix", "Bubbock", "Thornel", "Voltiny" };
+    public static readonly string[] PetNames = { "Motres", "Pebblor", "Fizzwick", "Gloomfin", "Sparrock", "Aurelisk" };
 
     public static string GetOneRandomPet() {
         return "Prefabs/Pets/" + PetNames[Random.Range(0, PetNames.Length)];

@@ -30,10 +30,7 @@ namespace GoogleMobileAds.Api {
         }
     }
 
-    public class Reward {
-        public string Type;
-        public double Amount;
-    }
+    public class Reward { }
 
     public class InterstitialAd {
         bool loaded;
@@ -59,7 +56,7 @@ namespace GoogleMobileAds.Api {
         /// <summary>Prints the ad; on a later frame it rewards, then is unloaded.</summary>
         public void Show() {
             Host.Print("ad: rewarded video");
-            Host.Later(1f, () => { OnAdRewarded?.Invoke(this, new Reward { Type = "coins", Amount = 1 }); loaded = false; });
+            Host.Later(1f, () => { OnAdRewarded?.Invoke(this, new Reward()); loaded = false; });
         }
     }
 }

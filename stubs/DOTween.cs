@@ -39,13 +39,9 @@ namespace DG.Tweening {
             TweenRunner.tweens.Add(w);
             return w;
         }
-        /// <summary>Stops the transform's tweens; complete jumps to their end.</summary>
+        /// <summary>Stops the transform's tweens where they are (the game never asks to complete them).</summary>
         public static void DOKill(this Transform target, bool complete = false) {
-            foreach (var w in TweenRunner.tweens.ToArray())
-                if (w.t == target) {
-                    if (complete) { w.elapsed = w.loops < 0 ? w.duration : float.MaxValue; w.Apply(); }
-                    TweenRunner.tweens.Remove(w);
-                }
+            TweenRunner.tweens.RemoveAll(w => w.t == target);
         }
     }
 

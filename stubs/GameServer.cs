@@ -20,7 +20,7 @@ public class ServerAnswer {
     public List<RankingPlayer> ranking; public int playerRank;
     public List<ArenaRankData> arenaRanks; public List<ArenaProduct> shop; public int arenaRestTime;
     public Dictionary<int, TaskPrize> taskPrizes; public List<Monster> taskMonsters;
-    public int giftboxTime, giftboxDue, loginReward;
+    public int giftboxDue, loginReward;
     public FightResult fight;
     public GiftPerHour gift;
 }
@@ -46,7 +46,7 @@ public class GameServer {
     Dictionary<int, Monster> mons = new Dictionary<int, Monster>();
     Dictionary<int, Npc> npcs = new Dictionary<int, Npc>();
     int nextMon = 1, nextNpc = 1;
-    int exp, expbooks, balls, candy, expItems, picks;
+    int exp;
     float giftStart;
     int giftDue = 20;
 
@@ -110,7 +110,6 @@ public class GameServer {
             r.prize_cups = r.isWin ? 5 + n.level : -Math.Min(p.cups, 5);
             r.prize_expbooks = r.isWin ? 1 : 0;
             exp += r.prize_exp;
-            expbooks += r.prize_expbooks;
             p.level = 1 + exp / 100;
             p.cups += r.prize_cups;
             ServerAnswer a = Answer();
@@ -146,8 +145,6 @@ public class GameServer {
                 TaskPrize t = Prize(level);
                 p.task = level;
                 p.gold += t.gold;
-                balls += t.balls;
-                candy += t.candy;
             }
             ServerAnswer a = Answer();
             a.fight = r;
@@ -168,8 +165,6 @@ public class GameServer {
                 g.boots = Random.Range(1, 3);
                 p.shoes += g.boots;
             }
-            balls += g.balls;
-            candy += g.candy;
             giftStart = Time.time;
             giftDue = 3600;
             ServerAnswer a = Answer();
@@ -299,10 +294,6 @@ public class GameServer {
             ArenaLegendMonProduct lm = pr as ArenaLegendMonProduct;
             if (lm != null) {
                 AddMon(lm.monId, lm.level);
-            } else if (pr.productType == ArenaProduct.ProductType.exp) {
-                expItems += pr.buyNumber;
-            } else {
-                picks += pr.buyNumber;
             }
             ServerAnswer a = Answer();
             a.monsters = Mons();
@@ -324,7 +315,6 @@ public class GameServer {
     FightResult Fight(List<Monster> mine, Npc n, FightResult r) {
         List<Monster> theirs = n.monsters.GetRange(0, Math.Min(3, n.monsters.Count));
         r.turns = new List<FightTurn>();
-        r.enemy = new Enemy { name = n.name };
         int i = 0, j = 0;
         while (i < mine.Count && j < theirs.Count) {
             int w = mine[i].level + Random.Range(0, 6) >= theirs[j].level + Random.Range(0, 6) ? 0 : 1;

@@ -17,7 +17,6 @@ namespace UnityEngine {
             return ReferenceEquals(a, b);
         }
         public static bool operator !=(Object a, Object b) => !(a == b);
-        public static implicit operator bool(Object o) => o != null;
         public static T Instantiate<T>(T original) where T : Object => (T)Host.Copy(original);
         public static void Destroy(Object obj, float t = 0f) => Host.Destroy(obj, t);
         public static void DontDestroyOnLoad(Object target) {
@@ -85,7 +84,6 @@ namespace UnityEngine {
             }
             return default;
         }
-        public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
         /// <summary>Components of active objects in this subtree, depth first.</summary>
         public T[] GetComponentsInChildren<T>() {
             var l = new List<T>();
@@ -102,7 +100,6 @@ namespace UnityEngine {
     /// <summary>A component that can be switched off.</summary>
     public class Behaviour : Component {
         internal bool en = true;
-        public bool enabled { get => en; set { en = value; Host.Refresh(go); } }
         public bool isActiveAndEnabled => en && go.activeInHierarchy;
     }
 
@@ -142,8 +139,7 @@ namespace UnityEngine {
             }
             return t;
         }
-        public void SetParent(Transform parent) => SetParent(parent, true);
-        public void SetParent(Transform parent, bool worldPositionStays) {
+        public void SetParent(Transform parent) {
             Host.Reparent(this, parent);
             Host.Refresh(go);
         }
@@ -202,7 +198,6 @@ namespace UnityEngine {
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
         public static Vector3 zero => new Vector3(0, 0, 0);
         public static Vector3 one => new Vector3(1, 1, 1);
-        public static Vector3 forward => new Vector3(0, 0, 1);
         public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
         public Vector3 normalized => magnitude > 1e-5f ? this / magnitude : zero;
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
@@ -236,9 +231,6 @@ namespace UnityEngine {
 
     public struct Color {
         public float r, g, b, a;
-        public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-        public static Color white => new Color(1, 1, 1, 1);
-        public static Color red => new Color(1, 0, 0, 1);
     }
 
     public static class Mathf {
@@ -246,27 +238,19 @@ namespace UnityEngine {
         public static float Cos(float f) => (float)Math.Cos(f);
         public static float Sin(float f) => (float)Math.Sin(f);
         public static float Abs(float f) => Math.Abs(f);
-        public static int Abs(int v) => Math.Abs(v);
-        public static float Max(float a, float b) => Math.Max(a, b);
-        public static int Max(int a, int b) => Math.Max(a, b);
-        public static float Min(float a, float b) => Math.Min(a, b);
         public static int Min(int a, int b) => Math.Min(a, b);
         public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
-        public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
         public static float SmoothStep(float from, float to, float t) {
             t = Clamp(t, 0, 1);
             t = -2 * t * t * t + 3 * t * t;
             return to * t + from * (1 - t);
         }
-        public static int RoundToInt(float f) => (int)Math.Round(f, MidpointRounding.ToEven);
-        public static int FloorToInt(float f) => (int)Math.Floor(f);
     }
 
     /// <summary>Seeded by Host.Reset, so runs repeat.</summary>
     public static class Random {
         internal static System.Random r = new System.Random(1);
         public static int Range(int min, int max) => max <= min ? min : r.Next(min, max);
-        public static float Range(float min, float max) => min + (float)r.NextDouble() * (max - min);
     }
 
     /// <summary>Simulated clock: 30 frames a second.</summary>
@@ -277,7 +261,6 @@ namespace UnityEngine {
 
     public static class Debug {
         public static void Log(object message) => Host.Print("" + message);
-        public static void LogWarning(object message) => Host.Print("warning: " + message);
         public static void LogError(object message) => Host.Print("error: " + message);
     }
 
@@ -330,10 +313,12 @@ namespace UnityEngine {
         }
     }
 
-    /// <summary>Int keys kept in a text file in the user's data folder.</summary>
+    /// <summary>Int keys kept in a text file in the user's data folder, or in the folder that the runtime setting
+    /// PlayerPrefsFolder names (relative to the program's folder).</summary>
     public static class PlayerPrefs {
         static Dictionary<string, int> d;
-        static string F => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Beltera", "PlayerPrefs.txt");
+        static string F => Path.Combine(AppContext.GetData("PlayerPrefsFolder") is string s ? Path.Combine(AppContext.BaseDirectory, s)
+            : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Beltera"), "PlayerPrefs.txt");
         static Dictionary<string, int> D {
             get {
                 if (d != null) return d;
@@ -376,7 +361,6 @@ namespace UnityEngine.Events {
         readonly List<UnityAction> l = new List<UnityAction>();
         public void AddListener(UnityAction call) => l.Add(call);
         public void RemoveListener(UnityAction call) => l.Remove(call);
-        public void RemoveAllListeners() => l.Clear();
         public void Invoke() { foreach (var a in l.ToArray()) a(); }
     }
 

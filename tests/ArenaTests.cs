@@ -100,9 +100,11 @@ public class ArenaTests {
         Open();
         FillTeams();
         Game.Run($"click {A}CloseBtn", "click Canvas/MainUI/ArenaBtn", "wait 1");
-        string s = Fight(2), pet = "PlayerPetsLayout/PetICell(Clone)/NameLabel: ";
-        Assert.Contains(pet + "Sparrock", s);
-        Assert.DoesNotContain(pet + "Motres", s);
+        string s = Game.Run($"click {A}FightPanel/Team2Collider", $"click {A}FightPanel/RequestFightBtn", "wait 5");
+        // One fight screen, with team 2's pets: the closed arena's handler opens none.
+        string[] pets = s.Substring(s.LastIndexOf("-- screen")).Split('\n').Where(l => l.Contains("PlayerPetsLayout/PetICell(Clone)/NameLabel"))
+            .Select(l => l.Substring(l.LastIndexOf(' ') + 1)).ToArray();
+        Assert.Equal(new[] { "Fizzwick", "Gloomfin", "Sparrock" }, pets);
     }
 
     [Fact]
@@ -165,7 +167,9 @@ public class ArenaTests {
         Assert.Equal(mons + 1, GameManger.Instance.UserMonsters.Count);
         Game.Run($"click {p}ReciveRewardButton");
         Assert.False(On("RewardPanel"));
-        Assert.Contains(p + "RewardPanelOkBtn/Text: Close", Click("RewardButton"));
+        s = Click("RewardButton");
+        Assert.Contains(p + "rewardLengendMonsterNum: 0", s);
+        Assert.Contains(p + "RewardPanelOkBtn/Text: Close", s);
     }
 
     [Fact]

@@ -35,14 +35,19 @@ public class FightTests {
         Assert.Contains(P + "Enemycups: " + npc.cups, s);
         Assert.Equal(npc.monsters.Count, Count(s, E + "NameLabel"));
 
+        IxsaLin.FightResult result = null;
+        GameManger.Instance.UserFightRecive += r => result = r;
         s = Game.Run("click " + P + "FightBtn", "wait 12");
         int cups = Game.Player.cups - 40;
-        bool win = cups > 0;
+        bool win = result.isWin;
+        Assert.Equal(win, cups > 0);
+        // One attack a turn, and each turn's loser dies: all of the losing side's pets, none of the winner's.
+        Assert.Equal(result.turns.Count, Count(s, "PlayerPetsLayout/PetICell(Clone)/PetAnimator: Attack", false));
         Assert.Contains("sound: Audio/punch", s);
         Assert.Contains("sound: Audio/damage", s);
         Assert.Contains("sound: Audio/" + (win ? "fightSuc" : "fightFail"), s);
-        // Each turn's loser dies: all of the losing side's pets.
         Assert.Equal(win ? npc.monsters.Count : 3, Count(s, (win ? "Enemy" : "Player") + "PetsLayout/PetICell(Clone)/PetAnimator: Die", false));
+        Assert.Equal(result.turns.Count, Count(s, "PetsLayout/PetICell(Clone)/PetAnimator: Die", false));
         Assert.Contains(win ? "ResultTitle: Congratulations!\n" + R + "ResultInfo: You win!" : "ResultTitle: Sorry!\n" + R + "ResultInfo: You lose!", s);
         Assert.Contains("GoldCupsRewardsLabel: " + (win ? "+" : "") + cups, s);
         Assert.Matches("ExpRewardsLabel: \\+[1-9]", s);

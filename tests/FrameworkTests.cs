@@ -57,7 +57,6 @@ public class FrameworkTests {
         Go();
         Game.Run("click Canvas/MainUI/TaskBtn");
         Assert.Contains("sound: Audio/buttonClick", Game.Run("click TaskMap/Quit"));
-        UIAudioManager.Instance.PlayUISound(UIAudioManager.UIAudioType.Last);
         GameManger.Instance.SoundOn = false;
         Game.Run("click Canvas/MainUI/TaskBtn");
         Assert.DoesNotContain("sound:", Game.Run("click TaskMap/Quit"));

@@ -60,7 +60,6 @@ namespace Beltera {
     }
 
     public class Enemy {
-        public string name;
     }
 
     public class ArenaFightResult : IxsaLin.FightResult {

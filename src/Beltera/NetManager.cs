@@ -47,7 +47,6 @@ namespace Beltera {
                 Game.RankingLists = answer.ranking;
                 Game.PlayerRank = answer.playerRank;
                 Game.TaskPrizes = answer.taskPrizes;
-                Game.GiftboxTime = answer.giftboxTime;
                 Game.GiftboxDue = answer.giftboxDue;
                 Game.LoginReward = answer.loginReward;
                 Game.UserInit?.Invoke(true);
@@ -116,7 +115,6 @@ namespace Beltera {
                 if (!Apply(answer)) {
                     return;
                 }
-                Game.GiftboxTime = answer.giftboxTime;
                 Game.GiftboxDue = answer.giftboxDue;
                 Game.UserOnGiftRecived?.Invoke();
                 UIManager.Instance.OpenUI(EnumUIType.GiftUI, answer.gift);

@@ -7,11 +7,9 @@ namespace Localization {
     /// One language's string table, loaded from the data file "Localization/" + the language.
     /// </summary>
     public class LanguageInfo {
-        public LanguageEnum language;
         Dictionary<string, string> table;
 
         public LanguageInfo(LanguageEnum language) {
-            this.language = language;
             TextAsset asset = Resources.Load<TextAsset>("Localization/" + language);
             table = JsonSerializer.Deserialize<Dictionary<string, string>>(asset.text);
         }
