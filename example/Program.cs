@@ -123,7 +123,12 @@ public static class Program {
         TaskMapManager map = Host.Prefab<TaskMapManager>("Prefabs/TaskMap");
         map.MapItemParentTrans = map.DataLoader.transform;
         map.DataLoader.TaskMapItemPrefab = Host.Prefab<TaskMapItem>("Prefabs/Task/TaskMapItem").gameObject;
-        Host.Child<TaskCameraMovement>(map, "TaskCamera");
+        TaskCameraMovement camera = Host.Child<TaskCameraMovement>(map, "TaskCamera");
+        // The map's vertical scroll view: the container slides from 0 down to -4068 (the glide's cap); the camera follows.
+        ScrollRect scroll = camera.canvasGroup.gameObject.AddComponent<ScrollRect>();
+        scroll.content = camera.container;
+        camera.container.sizeDelta = new Vector2(100, scroll.GetComponent<RectTransform>().sizeDelta.y + 4068);
+        Host.AddPersistentListener(scroll.onValueChanged, camera.CameraPosUpdate);
         Host.Child<TaskMapQuit>(map, "Quit");
         main.TaskMapPrefab = map.gameObject;
     }

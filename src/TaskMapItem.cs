@@ -37,8 +37,7 @@ public class TaskMapItem : MonoBehaviour {
     }
 
     void OnMouseUp() {
-        // Clicks are ignored while the camera glides.
-        if (!isCurrent || !TaskCameraMovement.mcamera.canvasGroup.blocksRaycasts) {
+        if (!isCurrent) {
             return;
         }
         TaskMapManager.Instance.PopMenu.Show(level);

@@ -112,6 +112,10 @@ namespace UnityEngine {
             }
         }
 
+        /// <summary>The editor's persistent listener: copies of the object call the method on their copy of its target.</summary>
+        public static void AddPersistentListener(Events.UnityEventBase e, Events.UnityAction call)
+            => e.persistent.Add(((Object)call.Target, call.Method.Name));
+
         /// <summary>Runs action on a later frame, at or after Time.time + seconds.</summary>
         public static void Later(float seconds, Action action) => laters.Add((Due(seconds), action));
         static int Due(float s) => frames + Math.Max(1, (int)Math.Ceiling(s * 30 - 1e-3));
@@ -312,6 +316,8 @@ namespace UnityEngine {
                 if (kv.Key is Component c && !(c is Transform))
                     foreach (var f in Fields(c.GetType(), false))
                         if (Copyable(f.FieldType)) f.SetValue(kv.Value, Remap(f.GetValue(c), map));
+                        else if (f.GetValue(c) is Events.UnityEventBase e)
+                            ((Events.UnityEventBase)f.GetValue(kv.Value)).persistent = e.persistent.ConvertAll(p => ((Object)Remap(p.target, map), p.method));
             Refresh(root);
             return map[o];
         }

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's UI: the widgets keep their state; the host's screen prints it.
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI {
     /// <summary>Base of clickable widgets.</summary>
@@ -31,7 +32,21 @@ namespace UnityEngine.UI {
 
     public class Image : Behaviour { public Sprite sprite; }
     public class Slider : Behaviour { public float value; }
-    public class ScrollRect : Behaviour { public RectTransform content; }
+    /// <summary>A vertical scroll view: a drag moves the content with the finger, within the bounds where it covers this
+    /// object's rect (the viewport), both taken as bottom-aligned; onValueChanged gets the normalized position. No drag
+    /// while a CanvasGroup on this object does not block raycasts.</summary>
+    public class ScrollRect : Behaviour, IDragHandler {
+        public RectTransform content;
+        public UnityEvent<Vector2> onValueChanged = new UnityEvent<Vector2>();
+        public void OnDrag(PointerEventData eventData) {
+            var group = GetComponent<CanvasGroup>();
+            if (group != null && !group.blocksRaycasts) return;
+            float range = content.sizeDelta.y - GetComponent<RectTransform>().sizeDelta.y;
+            float y = Mathf.Clamp(content.anchoredPosition.y + eventData.delta.y, -range, 0);
+            content.anchoredPosition = new Vector2(content.anchoredPosition.x, y);
+            onValueChanged.Invoke(new Vector2(0, range > 0 ? -y / range : 0));
+        }
+    }
     public class HorizontalOrVerticalLayoutGroup : Behaviour { public float spacing; }
     public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
     public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }

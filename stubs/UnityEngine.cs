@@ -364,12 +364,23 @@ namespace UnityEngine.Events {
         public void Invoke() { foreach (var a in l.ToArray()) a(); }
     }
 
-    public class UnityEvent<T0> {
+    /// <summary>Base of the events: the listeners that the editor set (persistent) are copied with the object, each
+    /// calling its target's copy.</summary>
+    public abstract class UnityEventBase {
+        internal List<(Object target, string method)> persistent = new List<(Object, string)>();
+        protected void InvokePersistent() {
+            foreach (var (target, method) in persistent) if (target != null) Host.Call(target, method);
+        }
+    }
+
+    public class UnityEvent<T0> : UnityEventBase {
         readonly List<UnityAction<T0>> l = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) => l.Add(call);
         public void RemoveListener(UnityAction<T0> call) => l.Remove(call);
-        public void RemoveAllListeners() => l.Clear();
-        public void Invoke(T0 arg0) { foreach (var a in l.ToArray()) a(arg0); }
+        public void Invoke(T0 arg0) {
+            InvokePersistent();
+            foreach (var a in l.ToArray()) a(arg0);
+        }
     }
 }
 

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 9: the task map: levels, camera, pop menu, task fights, quit.
+/// Issue 9: the task map: levels, camera, pop menu, task fights, quit; issue 13: the map slides.
 /// </summary>
 public class TaskMapTests {
     const string M = "TaskMap/", D = M + "DataLoader/", R = "Canvas/FightUI/ResultPanel/TaskRewardsGo/";
@@ -22,6 +22,8 @@ public class TaskMapTests {
 
     static float CameraY => GameObject.Find(M + "TaskCamera").transform.position.y;
 
+    static string Slide(float dy) => Game.Run($"drag {M}TaskCamera/canvasGroup 0 {dy} 1");
+
     [Fact]
     public void TaskButtonOpensTheMapWithTheLevels() {
         Begin();
@@ -37,20 +39,32 @@ public class TaskMapTests {
     }
 
     [Fact]
-    public void CameraGlidesToTheLevelAndTheMapTakesNoClickMeanwhile() {
+    public void CameraGlidesToTheLevel() {
         Begin(19);
         Assert.True(On(D + "19/ClearedMark") && On(D + "20/CurrentMark"));
-        Assert.DoesNotContain(M + "PopMenu", Game.Run("click " + D + "20"));
         Game.Run("wait 2");
         Assert.Equal(18f, CameraY, 0);
         Assert.Contains(M + "PopMenu/LevelLabel: Level 20", Game.Run("click " + D + "20"));
     }
 
     [Fact]
-    public void QuitNearTheGlidesEndLeavesTheMapClickable() {
+    public void QuitNearTheGlidesEndLeavesTheMapSliding() {
         Begin(19);
         Game.Run("wait 1.5", "click " + M + "Quit", "click Canvas/MainUI/TaskBtn", "wait 2");
-        Assert.Contains(M + "PopMenu/LevelLabel: Level 20", Game.Run("click " + D + "20"));
+        float y = CameraY;
+        Slide(-500);
+        Assert.Equal(y + 5, CameraY, 3);
+    }
+
+    [Fact]
+    public void ADragSlidesTheMapWithinItsBoundsAndTheCameraFollows() {
+        Begin();
+        Transform container = GameObject.Find(M + "TaskCamera/container").transform;
+        foreach ((float dy, float y) in new[] { (-500f, -500f), (-9000f, -4068f), (9900f, 0f) }) {
+            Slide(dy);
+            Assert.Equal(y, container.localPosition.y, 3);
+            Assert.Equal(-y / 100, CameraY, 3);
+        }
     }
 
     [Fact]
