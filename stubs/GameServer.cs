@@ -36,6 +36,10 @@ public class GameServer {
 
     static readonly string[] Names = { "Motres", "Pebblor", "Fizzwick", "Gloomfin", "Sparrock", "Aurelisk" };
     const int LegendMid = 6;
+    /// <summary>
+    /// Past this many arena stars the account is a legend, ranked among the legend players.
+    /// </summary>
+    const int LegendStars = 80;
     const int TaskLevels = 45;
 
     Player p = new Player {
@@ -213,7 +217,11 @@ public class GameServer {
             ServerAnswer a = Answer();
             a.arenaRanks = new List<ArenaRankData>();
             foreach (int rank in new[] { 3, 1, 4, 2 }) {
-                a.arenaRanks.Add(new ArenaRankData { name = "Champion" + rank, id = 100 + rank, rank = rank, star = 100 - 4 * rank, level = 30 - rank });
+                int below = p.arena_rank > 0 && rank >= p.arena_rank ? 1 : 0;
+                a.arenaRanks.Add(new ArenaRankData { name = "Champion" + rank, id = 100 + rank, rank = rank + below, star = ChampionStars(rank), level = 30 - rank });
+            }
+            if (p.arena_rank > 0) {
+                a.arenaRanks.Add(new ArenaRankData { name = p.name, rank = p.arena_rank, star = p.arenaStars, level = p.level });
             }
             a.shop = Shop();
             a.arenaRestTime = (int)(86400 - Time.time % 86400);
@@ -329,8 +337,22 @@ public class GameServer {
         return r;
     }
 
+    /// <summary>
+    /// The account with its legend rank: 0 up to LegendStars, else one past the legend players with more stars.
+    /// </summary>
     ServerAnswer Answer() {
+        p.arena_rank = 0;
+        if (p.arenaStars > LegendStars) {
+            p.arena_rank = 1;
+            for (int rank = 1; rank <= 4; rank++) {
+                p.arena_rank += ChampionStars(rank) > p.arenaStars ? 1 : 0;
+            }
+        }
         return new ServerAnswer { player = Copy(p) };
+    }
+
+    static int ChampionStars(int rank) {
+        return 100 - 4 * rank;
     }
 
     static ServerAnswer Refuse(string why) {

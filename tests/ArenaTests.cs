@@ -47,15 +47,27 @@ public class ArenaTests {
     public void StarsMakeLevelsOfEightAndLegendPastEighty() {
         Open();
         foreach ((int stars, string line) in new[] { (16, "NormalLabel: 2"), (17, "NormalLabel: 3"), (81, "StarsLabel: 81") }) {
-            Click("CloseBtn");
-            Game.Player.arenaStars = stars;
-            Game.Player.arena_rank = 7;
-            UIManager.Instance.OpenUI(EnumUIType.ArenaUI);
-            string s = Game.Run("wait 1");
+            Game.ServerPlayer.arenaStars = stars;
+            string s = Game.Run($"click {A}CloseBtn", "click Canvas/MainUI/ArenaBtn", "wait 1");
             Assert.Contains(line, s);
-            Assert.Equal(stars > 80, s.Contains(A + "LegendLevelGo/LegendBannerRankLabel: 7"));
+            Assert.Equal(stars > 80, s.Contains(A + "LegendLevelGo/LegendBannerRankLabel: 5"));
             Assert.Equal(stars <= 80, On("NormalLevelGo"));
         }
+    }
+
+    [Fact]
+    public void LegendIsRankedByItsStarsAmongTheLegendPlayers() {
+        Open();
+        Game.ServerPlayer.arenaStars = 90;
+        FillTeams();
+        Fight(1);
+        Game.Run("click Canvas/FightUI/ResultPanel/QuitBtn", "wait 2", $"click {A}CloseBtn", "click Canvas/MainUI/ArenaBtn", "wait 1");
+        Assert.Equal("3", Game.Text(A + "LegendLevelGo/LegendBannerRankLabel"));
+        Game.Run($"click {A}WeekRankingListBtn");
+        string list = A + "RankListpanel/ArenaRankScrollController/Content/";
+        Assert.Equal($"3. player  {Game.Player.arenaStars} stars", Game.Text(list + "2/Text"));
+        Assert.Equal("4. Champion3  88 stars", Game.Text(list + "3/Text"));
+        Assert.Equal("5. Champion4  84 stars", Game.Text(list + "4/Text"));
     }
 
     [Fact]

@@ -40,4 +40,15 @@ static class Game {
     }
 
     public static Player Player => GameManger.Instance.ThePlayer;
+
+    /// <summary>
+    /// The server stand-in's account, for a test that sets what the server holds.
+    /// </summary>
+    public static Player ServerPlayer {
+        get {
+            const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
+            object server = typeof(NetManager).GetField("server", Private).GetValue(NetManager.Instance);
+            return (Player)typeof(GameServer).GetField("p", Private).GetValue(server);
+        }
+    }
 }
