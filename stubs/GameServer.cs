@@ -40,6 +40,10 @@ public class GameServer {
     /// Past this many arena stars the account is a legend, ranked among the legend players.
     /// </summary>
     const int LegendStars = 80;
+    /// <summary>
+    /// The legend players' ranks, in the order the server sends them.
+    /// </summary>
+    static readonly int[] ChampionRanks = { 3, 1, 4, 2 };
     const int TaskLevels = 45;
 
     Player p = new Player {
@@ -216,7 +220,7 @@ public class GameServer {
         Send(onAnswer, () => {
             ServerAnswer a = Answer();
             a.arenaRanks = new List<ArenaRankData>();
-            foreach (int rank in new[] { 3, 1, 4, 2 }) {
+            foreach (int rank in ChampionRanks) {
                 int below = p.arena_rank > 0 && rank >= p.arena_rank ? 1 : 0;
                 a.arenaRanks.Add(new ArenaRankData { name = "Champion" + rank, id = 100 + rank, rank = rank + below, star = ChampionStars(rank), level = 30 - rank });
             }
@@ -344,7 +348,7 @@ public class GameServer {
         p.arena_rank = 0;
         if (p.arenaStars > LegendStars) {
             p.arena_rank = 1;
-            for (int rank = 1; rank <= 4; rank++) {
+            foreach (int rank in ChampionRanks) {
                 p.arena_rank += ChampionStars(rank) > p.arenaStars ? 1 : 0;
             }
         }
