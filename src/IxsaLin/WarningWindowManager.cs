@@ -30,24 +30,22 @@ namespace IxsaLin {
 
             Button okBtn = box.transform.Find("OkBtn").GetComponent<Button>();
             okBtn.transform.Find("Text").GetComponent<Text>().text = string.IsNullOrEmpty(message.okText) ? LanguageService.Instance.GetLocalizeString("OK") : message.okText;
-            okBtn.onClick.AddListener(() => {
-                Action action = onOKBtnClicked;
-                RemoveOriginInstance();
-                if (action != null) {
-                    action();
-                }
-            });
+            okBtn.onClick.AddListener(() => Close(onOKBtnClicked));
 
             Button cancelBtn = box.transform.Find("CancelBtn").GetComponent<Button>();
             cancelBtn.gameObject.SetActive(message.type == WarningMessage.MessageEnumType.YesOrNoWarning);
             cancelBtn.transform.Find("Text").GetComponent<Text>().text = message.cancelText;
-            cancelBtn.onClick.AddListener(() => {
-                Action action = onCancelBtnClicked;
-                RemoveOriginInstance();
-                if (action != null) {
-                    action();
-                }
-            });
+            cancelBtn.onClick.AddListener(() => Close(onCancelBtnClicked));
+        }
+
+        /// <summary>
+        /// Removes the box, then calls the button's action.
+        /// </summary>
+        void Close(Action action) {
+            RemoveOriginInstance();
+            if (action != null) {
+                action();
+            }
         }
 
         public void RemoveOriginInstance() {
