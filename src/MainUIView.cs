@@ -201,6 +201,7 @@ public class MainUIView : BaseUI
   void GetPerHourRewards()
   {
     NetManager.Instance.FetchGiftbox();
+    rewardBtn.interactable = false;
     rewardBtn.transform.DOKill(false);
   }
   #endregion
