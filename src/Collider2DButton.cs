@@ -13,9 +13,9 @@ public class Collider2DButton : MonoBehaviour
         Debug.Log("Down...");
     }
 
-    private void OnMouseUp()
+    private void OnMouseUpAsButton()
     {
-        // The team is selected only when the press was first recorded on this collider.
+        // The team is selected only when the press began and ended on this collider.
         if(this.isDown)
         {
             arenaUIView.SelectFightPanelTeam(ButtonIdx);

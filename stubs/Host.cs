@@ -158,7 +158,7 @@ namespace UnityEngine {
             var t = g.GetComponent<Toggle>();
             if (b != null) { if (b.interactable && g.activeInHierarchy) b.onClick.Invoke(); }
             else if (t != null) { if (t.interactable && g.activeInHierarchy) t.isOn = !t.isOn; }
-            else { Send(g, "OnMouseDown"); Send(g, "OnMouseUp"); }
+            else { Send(g, "OnMouseDown"); Send(g, "OnMouseUp"); Send(g, "OnMouseUpAsButton"); }
             Frames(1);
         }
 
@@ -175,6 +175,9 @@ namespace UnityEngine {
             Frames((int)Math.Round(seconds * 30));
             foreach (var h in g.comps.OfType<IPointerUpHandler>().ToArray()) h.OnPointerUp(e);
             Send(g, "OnMouseUp");
+            // Released over the object it was pressed on: within its rect around the press.
+            Vector2 size = ((RectTransform)g.transform).sizeDelta;
+            if (Math.Abs(dx) <= size.x / 2 && Math.Abs(dy) <= size.y / 2) Send(g, "OnMouseUpAsButton");
             EventSystem.current?.SetSelectedGameObject(null);
         }
         static void Send(GameObject g, string msg) {
