@@ -63,6 +63,11 @@ namespace Beltera
 		void OnDisable()
 		{
 		}
+
+		void OnDestroy()
+		{
+			RewardBasedVideoAd.Instance.OnAdRewarded -= HandleRewardBasedVideoRewarded;
+		}
 		
 		public void RequestAdmob ()
 		{
@@ -98,7 +103,7 @@ namespace Beltera
 			rewardBasedVideo.LoadAd(request, key);
 			
 			// The rewarded video object is a shared singleton, so adding the handler on every
-			// reload would grant the reward once per added handler.
+			// reload would grant the reward once per added handler; OnDestroy removes it.
 			if (!rewardBasedEventHandlersSet)
 			{
 				rewardBasedVideo.OnAdRewarded += HandleRewardBasedVideoRewarded;
