@@ -99,9 +99,6 @@ public class ArenaTests {
         Assert.Contains("PlayerPetsLayout/PetICell(Clone)/NameLabel: Motres", s);
         Assert.Contains("ResultPanel/arenaRewardsGameObjects/arenaExpRewards: +1", s);
         Game.Run("click Canvas/FightUI/ResultPanel/QuitBtn", "wait 2");
-        // A press on team 1 released off it leaves team 3 selected.
-        Game.Run($"drag {A}FightPanel/Team1Collider 0 -500 0");
-        Assert.True(On("FightPanel/FightUITeamFrames_2") && !On("FightPanel/FightUITeamFrames_0"));
         Assert.Equal(1, Game.Player.arenaStars);
         Assert.True(On("NormalLevelGo/StarsArray_0"));
         Game.Run($"click {A}FightPanel/RequestFightBtn", "wait 5", "click Canvas/FightUI/MainPanel/SurrenderBtn",

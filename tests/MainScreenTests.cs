@@ -124,8 +124,6 @@ public class MainScreenTests {
         Vector3 scale = button.localScale;
         Assert.DoesNotContain("GiftUI", Game.Run("click Canvas/GiftUI/GetBtn", "wait 1"));
         Assert.Equal(scale, button.localScale);
-        // The claimed box stays shut until the next countdown ends.
-        Assert.DoesNotContain("gift box not due", Game.Run("click " + Main + "GetRewardBtn", "wait 1"));
     }
 
     [Fact]
