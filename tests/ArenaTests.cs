@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Issue 8: the arena: teams, ladder fights, legend rank, prizes store, rewards.
+/// The arena: teams, ladder fights, legend rank, prizes store, rewards.
 /// </summary>
 public class ArenaTests {
     const string A = "Canvas/ArenaUI/", Bag = A + "MainPanel/ChoosePetPanel/BagScrollView/Content/";

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 7: the fight screen: player and map-NPC fights, surrender, results.
+/// The fight screen: player and map-NPC fights, surrender, results.
 /// </summary>
 public class FightTests {
     const string F = "Canvas/FightUI/", P = F + "MainPanel/", R = F + "ResultPanel/", E = P + "EnemyPetsLayout/PetICell(Clone)/",

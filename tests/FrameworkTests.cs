@@ -6,7 +6,7 @@ using UnityEngine.EventSystems;
 using Xunit;
 
 /// <summary>
-/// Issue 3: the UI framework: screens, message boxes, UI sounds, help book, slide check (the label warning is in
+/// The UI framework: screens, message boxes, UI sounds, help book, slide check (the label warning is in
 /// MainScreenTests, the Retry box in NetworkTests).
 /// </summary>
 public class FrameworkTests {

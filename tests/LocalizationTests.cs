@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 4: localization: the saved language picks the string table; a missing key comes back as itself.
+/// Localization: the saved language picks the string table; a missing key comes back as itself.
 /// </summary>
 public class LocalizationTests {
     [Fact]

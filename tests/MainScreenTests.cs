@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 6: the main screen's buttons, boots and joystick, lure, gift box, ranking and ads.
+/// The main screen's buttons, boots and joystick, lure, gift box, ranking and ads.
 /// </summary>
 public class MainScreenTests {
     const string Main = "Canvas/MainUI/";

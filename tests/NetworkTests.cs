@@ -2,7 +2,7 @@ using Beltera;
 using Xunit;
 
 /// <summary>
-/// Issue 5: the log-in and the network error (the store's refusal is in ArenaTests).
+/// The log-in and the network error (the store's refusal is in ArenaTests).
 /// </summary>
 public class NetworkTests {
     [Fact]

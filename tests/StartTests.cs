@@ -1,7 +1,7 @@
 using Xunit;
 
 /// <summary>
-/// Issue 2: the start goes from the loading screen to the main screen.
+/// The start goes from the loading screen to the main screen.
 /// </summary>
 public class StartTests {
     [Fact]

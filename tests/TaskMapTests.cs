@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 9: the task map: levels, camera, pop menu, task fights, quit; issue 13: the map slides.
+/// The task map: levels, camera, pop menu, task fights, quit, the map slides.
 /// </summary>
 public class TaskMapTests {
     const string M = "TaskMap/", D = M + "DataLoader/", R = "Canvas/FightUI/ResultPanel/TaskRewardsGo/";
