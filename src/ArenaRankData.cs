@@ -22,8 +22,6 @@ public class ArenaRankData {
             return -1;
         }
 
-        int retval = x.rank.CompareTo(y.rank);
-
-        return retval;
+        return x.rank.CompareTo(y.rank);
     }
 }

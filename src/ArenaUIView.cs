@@ -673,7 +673,7 @@ public class ArenaUIView : BaseUI {
         // appear in other teams.
         int currIdx = (curSelectedTeamIdx - 1) * perTeamCells;
 
-        for (int i = currIdx; i < currIdx + 3; i++) {
+        for (int i = currIdx; i < currIdx + perTeamCells; i++) {
             if (teamArray[i] == index) {
                 return true;
             }
@@ -683,25 +683,25 @@ public class ArenaUIView : BaseUI {
 
     bool CheckTeamIsFull(int teamIdx) {
         teamIdx--;
-        bool flag = true;
-        for (int i = 0; i < 3; i++) {
+        bool isFull = true;
+        for (int i = 0; i < perTeamCells; i++) {
             if (teamArray[teamIdx * perTeamCells + i] == -1) {
-                flag = false;
+                isFull = false;
                 break;
             }
         }
-        return flag;
+        return isFull;
     }
 
     bool CheckAllTeamsIsFull() {
-        bool flag = true;
+        bool isFull = true;
         for (int i = 0; i < teamArray.Length; i++) {
             if (teamArray[i] == -1) {
-                flag = false;
+                isFull = false;
                 break;
             }
         }
-        return flag;
+        return isFull;
     }
 
     void SetArenaReward() {
