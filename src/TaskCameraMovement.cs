@@ -47,7 +47,7 @@ public class TaskCameraMovement : MonoBehaviour {
         float startPos = container.anchoredPosition.y;
         //相距无几，不用移动
         if (Mathf.Abs(startPos - toPos) <= 40) {
-            // A glide stopped by hiding the map left the slide disabled.
+            // A glide that hiding the map stopped leaves the slide disabled, so it is turned back on.
             EnableSlide();
             yield break;
         }
