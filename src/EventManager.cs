@@ -15,13 +15,13 @@ public class EventManager {
 		
 		bool isMainView = IxsaLin.UIManager.Instance.CurrentUI == IxsaLin.EnumUIType.MainUI;
 
-		bool nojoystickbar = false;
+		bool joystickSelected = false;
 		//selected check
-		GameObject cselected = EventSystem.current.currentSelectedGameObject;
-		if (cselected != null) {
-			nojoystickbar = cselected.tag == "Joystick";
+		GameObject currentSelected = EventSystem.current.currentSelectedGameObject;
+		if (currentSelected != null) {
+			joystickSelected = currentSelected.tag == "Joystick";
 		}
 	
-		return isMainView && !nojoystickbar && !BlockEventRecive;
+		return isMainView && !joystickSelected && !BlockEventRecive;
 	}
 }

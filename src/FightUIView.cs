@@ -244,13 +244,13 @@ public class FightUIView : BaseUI
         // The player's avatar is placed under the result panel at scale 20 and moved to the UI
         // layer so the UI camera draws it.
         GameObject roleModel = Resources.Load<GameObject>(path);
-        GameObject trollModel = GameObject.Instantiate(roleModel);
-        trollModel.transform.parent = PlayerModelParentTrans;
-        trollModel.transform.localScale = new Vector3(20, 20, 20);
-        trollModel.transform.localPosition = new Vector3(0f, 0f, -100);
-        CharecterChangeCloth charChangeCloth = trollModel.GetComponent<CharecterChangeCloth>();
+        GameObject roleObj = GameObject.Instantiate(roleModel);
+        roleObj.transform.parent = PlayerModelParentTrans;
+        roleObj.transform.localScale = new Vector3(20, 20, 20);
+        roleObj.transform.localPosition = new Vector3(0f, 0f, -100);
+        CharecterChangeCloth charChangeCloth = roleObj.GetComponent<CharecterChangeCloth>();
         charChangeCloth.SetCloth(GameManger.Instance.ThePlayer.model);
-        UtilLayerTags.SetLayer(trollModel.transform, "UI");
+        UtilLayerTags.SetLayer(roleObj.transform, "UI");
 
         ResultPanel.SetActive(true);
 

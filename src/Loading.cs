@@ -28,8 +28,8 @@ public class Loading : MonoBehaviour
   {
     // Without a saved "Language" key the screen falls back to English; the key holds the enum's
     // integer value.
-    var userCurLanuage = PlayerPrefs.HasKey("Language");
-    if (userCurLanuage)
+    var hasSavedLanguage = PlayerPrefs.HasKey("Language");
+    if (hasSavedLanguage)
     {
       var language = (LanguageEnum)PlayerPrefs.GetInt("Language");
       GameManger.Instance.CurrentLanguage = language;

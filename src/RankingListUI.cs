@@ -64,11 +64,11 @@ public class RankingListUI : IxsaLin.BaseUI
         //更新排行榜
         //成员内间距高度
         float paddings = ScrollView.content.GetComponent<VerticalLayoutGroup>().spacing;
-        float itheigts = PlayerDataPrefab.transform.GetComponent<RectTransform>().rect.height;
+        float itemHeight = PlayerDataPrefab.transform.GetComponent<RectTransform>().rect.height;
 
         // Content height is (spacing + row height) per entry, e.g. spacing 10 and row height 100
         // with 20 entries gives 2200.
-        ScrollView.content.sizeDelta = new Vector2(ScrollView.content.sizeDelta.x, (paddings+itheigts)* count);
+        ScrollView.content.sizeDelta = new Vector2(ScrollView.content.sizeDelta.x, (paddings+itemHeight)* count);
         for(int i=0;i<count;i++)
         {
             /*UI-创建item节点*/

@@ -59,18 +59,18 @@ public class RankingPlayerData : MonoBehaviour
     public void SetPetsData()
     {
         int count = rankingPlayer.pets.Count;
-        int idx = (count > MaxPetsCount) ? MaxPetsCount : count;
-        int a = 0;
-        for (int i = 0; i < idx; i++)
+        int shownCount = (count > MaxPetsCount) ? MaxPetsCount : count;
+        int lastShown = 0;
+        for (int i = 0; i < shownCount; i++)
         {
             SetPetData(i);
-            a = i;
+            lastShown = i;
         }
         // With fewer than three pets, the remaining slots are hidden, e.g. one pet shows slot 0
         // and hides slots 1 and 2; with none, all three are hidden.
-        if(a + 1 < MaxPetsCount)
+        if(lastShown + 1 < MaxPetsCount)
         {
-            for (int i = idx; i < MaxPetsCount; i++)
+            for (int i = shownCount; i < MaxPetsCount; i++)
             {
                 SetPetData(i, false);
             }
